@@ -38,11 +38,13 @@ public class UIManager : MonoBehaviour
     //player Press on Next Level Button
     public void nextLevel()
     {
+        DrawUI(SEASON.text, SERIES.text, int.Parse(LEVEL.text) + 1);
     }
 
     //player Press on Previous Level Button
     public void prevLevel()
     {
+        DrawUI(SEASON.text, SERIES.text, int.Parse(LEVEL.text) - 1);
     }
 
     /// <summary>

@@ -1,0 +1,6 @@
+/// <summary>
+/// Created by GameController at start; it holds nothing yet.
+/// </summary>
+public class GameConstants
+{
+}
