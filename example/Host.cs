@@ -62,12 +62,7 @@ public static class Host
 
     static IEnumerable<GameObject> Scene()
     {
-        return Engine.Roots.SelectMany(Tree).Where(g => g.activeInHierarchy);
-    }
-
-    static IEnumerable<GameObject> Tree(GameObject go)
-    {
-        return new[] { go }.Concat(Enumerable.Range(0, go.transform.childCount).SelectMany(i => Tree(go.transform.GetChild(i).gameObject)));
+        return Engine.Roots.SelectMany(Engine.Tree);
     }
 
     /// <summary>Calls the method on the scripts of the newest active object of that name, else on the newest script of that type.</summary>

@@ -118,7 +118,8 @@ namespace UnityEngine
 
         static IEnumerable<MonoBehaviour> Behaviours() { return Components().OfType<MonoBehaviour>(); }
 
-        internal static IEnumerable<GameObject> Tree(GameObject root)
+        /// <summary>The object and its descendants that are active in the hierarchy, parents first.</summary>
+        public static IEnumerable<GameObject> Tree(GameObject root)
         {
             if (!root.activeInHierarchy)
                 yield break;
