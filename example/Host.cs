@@ -74,21 +74,11 @@ public static class Host
         bool called = false;
         foreach (MonoBehaviour script in scripts)
         {
-            MethodInfo m = null;
-            for (Type t = script.GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)
-                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+            MethodInfo m = Engine.Method(script, method, x => x.GetParameters().Length == (arg == null ? 0 : 1));
             if (m == null)
                 continue;
             called = true;
-            try
-            {
-                m.Invoke(script, arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) });
-            }
-            catch (TargetInvocationException e)
-            {
-                Console.Error.WriteLine(e.InnerException);
-            }
+            Engine.Call(script, m, arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) });
         }
         if (!called)
             Console.Error.WriteLine("nothing to tap: " + target + " " + method);

@@ -134,24 +134,34 @@ namespace UnityEngine
         {
             MethodInfo m;
             if (!messages.TryGetValue((b.GetType(), message), out m))
-            {
-                for (Type t = b.GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)
-                    m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(x => x.Name == message && x.GetParameters().Length <= 1);
-                messages[(b.GetType(), message)] = m;
-            }
+                messages[(b.GetType(), message)] = m = Method(b, message, x => x.GetParameters().Length <= 1);
             if (m == null)
                 return false;
+            Call(b, m, m.GetParameters().Length == 0 ? null : new[] { parameter });
+            return true;
+        }
+
+        /// <summary>The script's method of that name that fits, private or public, looked for from its own class up.</summary>
+        public static MethodInfo Method(MonoBehaviour b, string name, Func<MethodInfo, bool> fits)
+        {
+            MethodInfo m = null;
+            for (Type t = b.GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(x => x.Name == name && fits(x));
+            return m;
+        }
+
+        /// <summary>As in Unity, a script's exception is logged and the loop goes on.</summary>
+        public static void Call(MonoBehaviour b, MethodInfo m, object[] parameters)
+        {
             try
             {
-                m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { parameter });
+                m.Invoke(b, parameters);
             }
             catch (TargetInvocationException e)
             {
-                // As in Unity, a script's exception is logged and the loop goes on.
                 Console.Error.WriteLine(e.InnerException);
             }
-            return true;
         }
 
         internal static void Wake(Component c)
