@@ -89,7 +89,7 @@ public static class Host
     {
         Transform camera = UnityEngine.Object.FindObjectOfType<MouseLooking>().transform;
         AS_Bullet bullet = UnityEngine.Object.FindObjectOfType<AS_Bullet>();
-        GameObject hit = Scene().Last(g => g.name == target);
+        GameObject hit = Scene().LastOrDefault(g => g.name == target) ?? throw new ArgumentException("there is no " + target + " to shoot");
         bullet.pointShoot = camera.position;
         bullet.transform.localRotation = camera.localRotation;
         hit.GetComponent<AS_BulletHiter>().OnHit(new RaycastHit { point = hit.transform.position }, bullet);
