@@ -215,11 +215,11 @@ public class GameController : MonoBehaviour
             currentEnergy = PlayerPrefs.GetInt("curr_energy");
             TotalEnergy = PlayerPrefs.GetInt("total_energy");
 
-            // Going below zero resets energy to 15 instead of refusing the spend; the recursive
+            // Going below zero refuses the spend and keeps the energy there was; the recursive
             // call with 0 redraws the bar.
             if (currentEnergy < 0)
             {
-                PlayerPrefs.SetInt("curr_energy", 15);
+                PlayerPrefs.SetInt("curr_energy", currentEnergy + value);
                 currentEnergy = PlayerPrefs.GetInt("curr_energy");
                 setHeaderUI("energy", 0);
             }
@@ -311,13 +311,11 @@ public class GameController : MonoBehaviour
             {
                 if (timerCounter >= 0.001f)
                 {
-                    timerCounter = 0;
+                    if (!isGoldUpdated)
+                        timerCounter = 0;
                     cashCurrent += 1;
                     cashTxt.color = Color.cyan;
                     cashTxt.text = cashCurrent.ToString();
-                    // Each tick adds the running count to saved cash and then adds cashValue at
-                    // the end, so the saved total grows by more than the displayed count.
-                    setHeaderUI("cash", cashCurrent);
                 }
 
                 if (cashCurrent >= cashTarget)

@@ -21,10 +21,12 @@ public class LeaderBoardManager : MonoBehaviour {
 	// Initialize at the starting of the Script
 	void OnEnable()
 	{
+		// Removed first, so re-enabling the object does not add a second handler
+		GooglePlayConnection.ActionPlayerConnected -= OnPlayerConnected;
+		GooglePlayConnection.ActionPlayerDisconnected -= OnPlayerDisconnected;
+		GooglePlayConnection.ActionConnectionResultReceived -= ActionConnectionResultReceived;
 		//Listening Googlplayer Events
 		GooglePlayConnection.ActionPlayerConnected += OnPlayerConnected;
-		// Subscribed in OnEnable but removed only in OnDestroy, so disabling and re-enabling the
-		// object adds a second handler each time.
 		GooglePlayConnection.ActionPlayerDisconnected += OnPlayerDisconnected;
 		GooglePlayConnection.ActionConnectionResultReceived += ActionConnectionResultReceived;
 
@@ -78,6 +80,7 @@ public class LeaderBoardManager : MonoBehaviour {
 	//Attach onto the on Disconnection //
 	private void OnPlayerDisconnected() {
 		UserName.text = "Player Disconnected";
+		UserIcon.overrideSprite = null;
 		UserIcon.material.mainTexture = defaultTexture;
 		actionType = "connect";
 		Debug.Log("Connection Failed");

@@ -38,9 +38,9 @@ public class NotificationManager : MonoBehaviour {
 			isLoaded = true;
 			
 		}else{
-			// Duplicate copies are destroyed, but the lines below still run on them this frame and
-			// subscribe as well.
+			// Duplicate copies are destroyed and neither subscribe nor ask for the launch id again.
 			Destroy(this.gameObject);
+			return;
 		} 
 		SA_Singleton<AndroidNotificationManager>.instance.OnNotificationIdLoaded += OnNotificationIdLoaded;
 		SA_Singleton<AndroidNotificationManager>.instance.LocadAppLaunchNotificationId();

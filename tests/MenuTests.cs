@@ -99,12 +99,12 @@ public class MenuTests
     }
 
     [Fact]
-    public void EnergyIsSpentAndRefilledWhenOverspent()
+    public void EnergyIsSpentAndAnOverspendIsRefused()
     {
         using Play play = new Play();
         Assert.Contains("GameController/energyBar: fill 0.80\n", play.Do("GameController UpdateEnergy 3"));
-        Assert.DoesNotContain("energyBar", play.Do("GameController UpdateEnergy 20"));
-        Assert.Equal(15, PlayerPrefs.GetInt("curr_energy"));
+        Assert.Contains("GameController/energyBar: fill 0.80\n", play.Do("GameController UpdateEnergy 20"));
+        Assert.Equal(12, PlayerPrefs.GetInt("curr_energy"));
     }
 
     [Fact]

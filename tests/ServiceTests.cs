@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>Jobs 10 to 12: the results screen, profile and leaderboard, notifications.</summary>
@@ -105,9 +106,12 @@ public class ServiceTests
     public void AFailedSignInOpensLoginFailed()
     {
         using Play play = new Play();
+        GameObject board = Play.Find<LeaderBoardManager>().gameObject;
+        board.SetActive(false);
+        board.SetActive(true);
         GooglePlayConnection.instance.FailNextSignIn();
         string screen = play.Do("LeaderBoardManager actionOfProfile");
-        Assert.Contains("title: Login Failed", screen);
+        Assert.Single(Regex.Matches(screen, "title: Login Failed"));
         Assert.Contains("LeaderBoardManager/UserName: Player Disconnected\n", screen);
         Assert.Equal(GPConnectionState.STATE_DISCONNECTED, GooglePlayConnection.State);
         Assert.False(PlayerPrefs.HasKey("PlayerGPS"));
@@ -134,6 +138,11 @@ public class ServiceTests
         Assert.Contains("DailyBonus/buttonText: COLLECT REWARD\n", play.Output);
         Assert.Contains("[notification] 3 cancelled", play.Output);
         Assert.Contains("GameController/cashTxt: 2100\n", play.Do("DailyBonus doAction"));
+
+        SceneManager.LoadScene("Menu");
+        string screen = play.Do("frames 2");
+        Assert.DoesNotContain("DailyBonus", screen);
+        Assert.Contains("GameController/cashTxt: 2100\n", screen);
     }
 
     [Fact]
