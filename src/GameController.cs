@@ -301,8 +301,8 @@ public class GameController : MonoBehaviour
             }
         }
 
-        // Animated count-up; both counters share one timer, and a step needs at least 0.001 s, so
-        // in practice it advances once per frame.
+        // Animated count-up; both counters share one timer, reset once both have stepped, and a step
+        // needs at least 0.001 s, so in practice it advances once per frame.
         if (isCounter)
         {
             timerCounter += Time.deltaTime;
@@ -311,8 +311,6 @@ public class GameController : MonoBehaviour
             {
                 if (timerCounter >= 0.001f)
                 {
-                    if (!isGoldUpdated)
-                        timerCounter = 0;
                     cashCurrent += 1;
                     cashTxt.color = Color.cyan;
                     cashTxt.text = cashCurrent.ToString();
@@ -331,7 +329,6 @@ public class GameController : MonoBehaviour
             {
                 if (timerCounter >= 0.001f)
                 {
-                    timerCounter = 0;
                     goldCurrent += 1;
                     goldTxt.color = Color.cyan;
                     goldTxt.text = goldCurrent.ToString();
@@ -345,6 +342,9 @@ public class GameController : MonoBehaviour
                     goldTarget = 0;
                 }
             }
+
+            if (timerCounter >= 0.001f)
+                timerCounter = 0;
         }
     }
 
