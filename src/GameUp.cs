@@ -29,7 +29,7 @@ public class GameUp : MonoBehaviour {
 			PlayerPrefs.SetInt ("ReviewCount",0);
 		}
 
-		GameC = FindObjectOfType<GameController>().GetComponent<GameController>();
+		GameC = FindObjectOfType<GameController>();
 
 		googleAnalytics = FindObjectOfType< GoogleAnalyticsV4 >();
 

@@ -99,7 +99,7 @@ public class GunStore : MonoBehaviour
         }
         // Must run before the display calls below and before buy(), which reach GC for currency
         // and popups. Throws if no GameController is in the scene.
-        GC = GameObject.FindObjectOfType<GameController>().GetComponent<GameController>();
+        GC = GameObject.FindObjectOfType<GameController>();
         // These literals must match a name in MyRifles / MyShotgun exactly. Otherwise no gun is
         // selected and every model is hidden. Because displayShotGun runs last, the store opens on
         // the assault tab.
@@ -109,7 +109,7 @@ public class GunStore : MonoBehaviour
 
     public void GotoLevelSelection()
     {
-        GameObject.FindObjectOfType<PlayModes>().GetComponent<PlayModes>().Load();
+        GameObject.FindObjectOfType<PlayModes>().Load();
         GC.OpenMenu("LevelSelection");
     }
 

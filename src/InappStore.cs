@@ -125,7 +125,7 @@ public class InappStore : MonoBehaviour
 
     public void Start()
     {
-        GC = GameObject.FindObjectOfType<GameController>().GetComponent<GameController>();
+        GC = GameObject.FindObjectOfType<GameController>();
         // Resources.Load returns null if the asset is missing or not a TextAsset, and var.text
         // then throws.
         TextAsset var = Resources.Load("CustomData/Inapp") as TextAsset;

@@ -102,8 +102,8 @@ public class LevelSelection : MonoBehaviour {
 	}
 	// Use this for initialization
 	void Start () {
-		GC = FindObjectOfType<GameController> ().GetComponent<GameController> ();
-		PM = FindObjectOfType<PlayModes> ().GetComponent<PlayModes> ();
+		GC = FindObjectOfType<GameController> ();
+		PM = FindObjectOfType<PlayModes> ();
 
 		// Autumn is always shown first and is the only season unlocked by default.
 		setValues ("autumn");

@@ -47,13 +47,13 @@ public class PauseMenu : MonoBehaviour {
 		else if (name.Equals("replay"))
 		{
 			Time.timeScale = 1.0f;
-			FindObjectOfType <GamePlayController> ().GetComponent<GamePlayController> ().pauseButtonsAction ("replay");
+			FindObjectOfType <GamePlayController> ().pauseButtonsAction ("replay");
 
 		}
 		else if (name.Equals("main"))
 		{
 			Time.timeScale = 1.0f;
-			FindObjectOfType <GamePlayController> ().GetComponent<GamePlayController> ().pauseButtonsAction ("main");
+			FindObjectOfType <GamePlayController> ().pauseButtonsAction ("main");
 		}
 
 		// The pause menu is destroyed after any button, including unknown names.
