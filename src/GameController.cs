@@ -173,7 +173,7 @@ public class GameController : MonoBehaviour
             xpText.text = (currentXp).ToString() + "/" + (nextTargetXp).ToString();
 
             // If xpNeeded is 0 this divides by zero and the fill becomes NaN or infinity.
-            xpBar.fillAmount = (float)currentXp / (float)nextTargetXp;
+            xpBar.fillAmount = (float)currentXp / nextTargetXp;
 
             // Carries the surplus into the next level, e.g. 530 XP against 500 leaves 30. Only one
             // level-up happens per call, even if the surplus passes the next target.
@@ -194,7 +194,7 @@ public class GameController : MonoBehaviour
                 nextTargetXp = xpNeeded;
                 xpText.text = (currentXp).ToString() + "/" + (nextTargetXp).ToString();
 
-                xpBar.fillAmount = (float)currentXp / (float)nextTargetXp;
+                xpBar.fillAmount = (float)currentXp / nextTargetXp;
             }
         }
         if (type == "gold")
@@ -225,7 +225,7 @@ public class GameController : MonoBehaviour
             }
 
             // If total_energy is 0 the fill becomes NaN or infinity.
-            energyBar.fillAmount = (float)currentEnergy / (float)TotalEnergy;
+            energyBar.fillAmount = (float)currentEnergy / TotalEnergy;
         }
         if (type == "score")
         {

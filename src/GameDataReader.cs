@@ -127,7 +127,7 @@ public class GameDataReader : MonoBehaviour
                 }
                 else if (levelDetailsNode.Name.Equals("objective"))
                 {
-                    Objective = levelDetailsNode.InnerText.ToString();
+                    Objective = levelDetailsNode.InnerText;
                 }
                 else if (levelDetailsNode.Name.Equals("reward_gold"))
                 {
@@ -139,11 +139,11 @@ public class GameDataReader : MonoBehaviour
                 }
                 else if (levelDetailsNode.Name.Equals("gun"))
                 {
-                    Gun = levelDetailsNode.InnerText.ToString();
+                    Gun = levelDetailsNode.InnerText;
                 }
                 else if (levelDetailsNode.Name.Equals("weather"))
                 {
-                    Weather = levelDetailsNode.InnerText.ToString();
+                    Weather = levelDetailsNode.InnerText;
                 }
                 else if (levelDetailsNode.Name.Equals("xp"))
                 {

@@ -139,7 +139,7 @@ public class GameUp : MonoBehaviour {
 		// again from zero.
 		if (PlayerPrefs.GetString ("Review") == "NotDone") {
 			if (PlayerPrefs.GetInt ("ReviewCount") > 2) {
-				GameObject pop = Instantiate (GameC.popup) as GameObject;
+				GameObject pop = Instantiate (GameC.popup);
 				pop.GetComponent<PopUp> ().setPopUp ("Do you like the game?", "Please take a minute of your time to Review our game on the Google Playstore!", "REVIEW", "review");
 				pop.gameObject.transform.SetParent (GameC.gameObject.transform, false);
 				PlayerPrefs.SetInt ("ReviewCount", 0);

@@ -34,7 +34,7 @@ public class Hit_Head : AS_BulletHiter
 
             // A GamePlayController must exist in the scene, or the next line throws. The lookup
             // runs on every head hit.
-            GamePlayController controller = (GamePlayController)FindObjectOfType(typeof(GamePlayController));
+            GamePlayController controller = FindObjectOfType<GamePlayController>();
             // Only reported when a DamageManager is present.
             controller.getHitPoint(this.gameObject.tag);
         }

@@ -214,18 +214,18 @@ public class InappStore : MonoBehaviour
 
                         if (currentNode3.Name == "id")
                         {
-                            cash[j]._id = currentNode3.InnerText.ToString();
+                            cash[j]._id = currentNode3.InnerText;
                         }
                         else if (currentNode3.Name == "price")
                         {
-                            cash[j]._price = currentNode3.InnerText.ToString();
+                            cash[j]._price = currentNode3.InnerText;
                             // Throws IndexOutOfRange when the XML has more packs than CashUI rows.
                             // With fewer packs, the extra rows keep their scene text.
                             CashUI[j].UI_price.text = "$" + cash[j]._price;
                         }
                         else if (currentNode3.Name == "value")
                         {
-                            cash[j]._value = currentNode3.InnerText.ToString();
+                            cash[j]._value = currentNode3.InnerText;
                             CashUI[j].UI_value.text = cash[j]._value;
                         }
                     }
@@ -248,16 +248,16 @@ public class InappStore : MonoBehaviour
 
                         if (currentNode3.Name == "id")
                         {
-                            gold[j]._id = currentNode3.InnerText.ToString();
+                            gold[j]._id = currentNode3.InnerText;
                         }
                         else if (currentNode3.Name == "price")
                         {
-                            gold[j]._price = currentNode3.InnerText.ToString();
+                            gold[j]._price = currentNode3.InnerText;
                             GoldUI[j].UI_price.text = "$" + gold[j]._price;
                         }
                         else if (currentNode3.Name == "value")
                         {
-                            gold[j]._value = currentNode3.InnerText.ToString();
+                            gold[j]._value = currentNode3.InnerText;
                             GoldUI[j].UI_value.text = gold[j]._value;
                         }
                     }
@@ -280,16 +280,16 @@ public class InappStore : MonoBehaviour
 
                         if (currentNode3.Name == "id")
                         {
-                            offer[j]._id = currentNode3.InnerText.ToString();
+                            offer[j]._id = currentNode3.InnerText;
                         }
                         else if (currentNode3.Name == "price")
                         {
-                            offer[j]._price = currentNode3.InnerText.ToString();
+                            offer[j]._price = currentNode3.InnerText;
                             OfferUI[j].UI_price.text = "$" + offer[j]._price;
                         }
                         else if (currentNode3.Name == "value")
                         {
-                            offer[j]._value = currentNode3.InnerText.ToString();
+                            offer[j]._value = currentNode3.InnerText;
                             OfferUI[j].UI_value.text = offer[j]._value;
                         }
                     }
@@ -312,16 +312,16 @@ public class InappStore : MonoBehaviour
 
                         if (currentNode3.Name == "id")
                         {
-                            featured[j]._id = currentNode3.InnerText.ToString();
+                            featured[j]._id = currentNode3.InnerText;
                         }
                         else if (currentNode3.Name == "price")
                         {
-                            featured[j]._price = currentNode3.InnerText.ToString();
+                            featured[j]._price = currentNode3.InnerText;
                             FeaturedUI[j].UI_price.text = "$" + featured[j]._price;
                         }
                         else if (currentNode3.Name == "value")
                         {
-                            featured[j]._value = currentNode3.InnerText.ToString();
+                            featured[j]._value = currentNode3.InnerText;
                             FeaturedUI[j].UI_value.text = featured[j]._value;
                         }
                     }

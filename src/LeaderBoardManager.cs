@@ -113,7 +113,7 @@ public class LeaderBoardManager : MonoBehaviour {
 			Debug.Log("C0nnection failed with code: " + result.code);
 			// Needs GC, which Start assigns; a failure result before Start runs would dereference
 			// null.
-			GameObject popup = (GameObject) Instantiate (GC.popup);
+			GameObject popup = Instantiate (GC.popup);
 			popup.GetComponent<PopUp>().setPopUp ("Login Failed", "Internet Connection Failed to Login", "OK", "ok");    
 			popup.transform.SetParent(GC.gameObject.transform,false);
 		}

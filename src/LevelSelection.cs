@@ -147,7 +147,7 @@ public class LevelSelection : MonoBehaviour {
 		sounds (clicksound);
 		if (name == "spring") {
 			if (PlayerPrefs.GetString (name).Equals ("locked")) {
-				GameObject popup = (GameObject) Instantiate (GC.popup);
+				GameObject popup = Instantiate (GC.popup);
 				// The last argument is the action id the popup reports back when PURCHASE is
 				// pressed.
 				popup.GetComponent<PopUp>().setPopUp ("Season Locked", "Do you want to purchase using 200 Gold?", "PURCHASE", "purchaseSeasonSpring");    
@@ -159,7 +159,7 @@ public class LevelSelection : MonoBehaviour {
 		}
 		else if (name=="snow") {
 			if (PlayerPrefs.GetString (name).Equals ("locked")) {
-				GameObject popup = (GameObject) Instantiate (GC.popup);
+				GameObject popup = Instantiate (GC.popup);
 				popup.GetComponent<PopUp>().setPopUp ("Season Locked", "Do you want to purchase using 200 Gold?", "PURCHASE", "purchaseSeasonSnow");    
 				popup.gameObject.transform.SetParent(GC.gameObject.transform,false);
 			}

@@ -52,7 +52,7 @@ public class NotificationManager : MonoBehaviour {
 		if (notificationid>0 && notificationid <8 )
 		{
 			
-			GameObject popup = (GameObject) Instantiate (FindObjectOfType <GameController> ().popup);
+			GameObject popup = Instantiate (FindObjectOfType <GameController> ().popup);
 			popup.name = "DailyBonus";
 			popup.gameObject.transform.SetParent(FindObjectOfType <GameController> ().gameObject.transform,false);
 			// The action id carries the amount, e.g. "addcash600".
@@ -83,7 +83,7 @@ public class NotificationManager : MonoBehaviour {
 				
 				PlayerPrefs.SetInt("curr_energy", 15);
 				FindObjectOfType<GameController>().UpdateEnergy(0);
-				GameObject popup = (GameObject) Instantiate (FindObjectOfType <GameController> ().popup);
+				GameObject popup = Instantiate (FindObjectOfType <GameController> ().popup);
 				popup.gameObject.transform.SetParent(FindObjectOfType <GameController> ().gameObject.transform,false);
 				popup.GetComponent<PopUp>().setPopUp ("Energy FULL", "Enjoy your hunt again.", "OK", "ok");
 
@@ -98,7 +98,7 @@ public class NotificationManager : MonoBehaviour {
 		
 		PlayerPrefs.SetInt("curr_energy", 15);
 		FindObjectOfType<GameController>().UpdateEnergy(0);
-		GameObject popup = (GameObject) Instantiate (FindObjectOfType <GameController> ().popup);
+		GameObject popup = Instantiate (FindObjectOfType <GameController> ().popup);
 		popup.gameObject.transform.SetParent(FindObjectOfType <GameController> ().gameObject.transform,false);
 		popup.GetComponent<PopUp>().setPopUp ("Energy FULL", "Enjoy your hunt again.", "OK", "ok");
 		

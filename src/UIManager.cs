@@ -29,7 +29,7 @@ public class UIManager : MonoBehaviour
     {
         // Start runs after every Awake, so AllSeason is already filled here. If no reader exists,
         // GameData is null and DrawUI throws.
-        GameData = (GameDataReader)FindObjectOfType(typeof(GameDataReader));
+        GameData = FindObjectOfType<GameDataReader>();
         // These strings must equal XML tag names exactly, and 10 must equal a level's number
         // value.
         DrawUI("Spring", "Rifle", 10);
