@@ -578,7 +578,7 @@ public class GameController : MonoBehaviour
 
     public void UpdateXP(int inc)
     {
-        setHeaderUI("xp", inc); ;
+        setHeaderUI("xp", inc);
     }
 
     public void UpdateLevel(int inc)

@@ -41,8 +41,7 @@ public class GameDataReader : MonoBehaviour
         for (int i = 0; i < Base.ChildNodes.Count; i++)
         {
             XmlNode SeasonDataNode = Base.ChildNodes.Item(i);
-            Seasons temp = new Seasons(SeasonDataNode);
-            AllSeason.Add(temp);
+            AllSeason.Add(new Seasons(SeasonDataNode));
         }
     }
 
@@ -63,8 +62,7 @@ public class GameDataReader : MonoBehaviour
             for (int i = 0; i < SeasonDataNode.LastChild.ChildNodes.Count; i++)
             {
                 XmlNode SeriesDataNode = SeasonDataNode.LastChild.ChildNodes.Item(i);
-                Series temp = new Series(SeriesDataNode);
-                listOfSeries.Add(temp);
+                listOfSeries.Add(new Series(SeriesDataNode));
             }
         }
 
@@ -92,8 +90,7 @@ public class GameDataReader : MonoBehaviour
             for (int i = 0; i < seriesNode.ChildNodes.Count; i++)
             {
                 XmlNode levelDataNode = seriesNode.ChildNodes.Item(i);
-                Levels temp = new Levels(levelDataNode);
-                listOfLevels.Add(temp);
+                listOfLevels.Add(new Levels(levelDataNode));
             }
         }
         public Levels getLevelsWithId(int id)

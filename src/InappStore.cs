@@ -189,8 +189,7 @@ public class InappStore : MonoBehaviour
         // Expects the pack sections to be children of the last child of the root element.
         // doc.LastChild is the root only if nothing, such as a comment, follows it.
         XmlNode node = doc.LastChild.LastChild;
-        int _lengh = node.ChildNodes.Count;
-        total_packs = _lengh;
+        total_packs = node.ChildNodes.Count;
 
         for (int i = 0; i < total_packs; ++i)
         {

@@ -20,8 +20,7 @@ public class NotificationManager : MonoBehaviour {
 		}
 		currentDate = System.DateTime.Now;
 		
-		long temp = Convert.ToInt64(PlayerPrefs.GetString("NowDate"));
-		DateTime oldDate = DateTime.FromBinary(temp);
+		DateTime oldDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("NowDate")));
 		print("oldDate: " + oldDate);
 		Difference = currentDate.Subtract(oldDate);
 		print ("Difference: "+Difference.Days);
@@ -73,8 +72,7 @@ public class NotificationManager : MonoBehaviour {
 		{
 			currentDate = System.DateTime.Now;
 			
-			long temp = Convert.ToInt64(PlayerPrefs.GetString("NowDate"));
-			DateTime oldDate = DateTime.FromBinary(temp);
+			DateTime oldDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("NowDate")));
 			print("oldDate: " + oldDate);
 			Difference = currentDate.Subtract(oldDate);
 			// 900 seconds is the same 15-minute delay as notification 8; energy is topped up to 15
