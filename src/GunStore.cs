@@ -70,13 +70,13 @@ public class GunStore : MonoBehaviour
         // Seeds "<name>_status" as "unpurchased" only for guns with no saved key. Guns already
         // bought keep "purchased" across launches. The status key is built from the display name,
         // so renaming a gun in the inspector loses its saved ownership.
-        foreach (Rifles MyRifles in MyRifles)
+        foreach (Rifles rifle in MyRifles)
         {
-            if (!PlayerPrefs.HasKey(MyRifles.name + "_status"))
+            if (!PlayerPrefs.HasKey(rifle.name + "_status"))
             {
-                PlayerPrefs.SetString(MyRifles.name + "_status", "unpurchased");
-                MyRifles.purchased = false;
-                MyRifles.equiped = false;
+                PlayerPrefs.SetString(rifle.name + "_status", "unpurchased");
+                rifle.purchased = false;
+                rifle.equiped = false;
             }
         }
         // "none" matches no gun name, so no gun shows as equipped until the player equips one.
@@ -88,13 +88,13 @@ public class GunStore : MonoBehaviour
         {
             PlayerPrefs.SetString("current_shotgun", "none");
         }
-        foreach (Shotguns Shotguns in MyShotgun)
+        foreach (Shotguns shotgun in MyShotgun)
         {
-            if (!PlayerPrefs.HasKey(Shotguns.name + "_status"))
+            if (!PlayerPrefs.HasKey(shotgun.name + "_status"))
             {
-                PlayerPrefs.SetString(Shotguns.name + "_status", "unpurchased");
-                Shotguns.purchased = false;
-                Shotguns.equiped = false;
+                PlayerPrefs.SetString(shotgun.name + "_status", "unpurchased");
+                shotgun.purchased = false;
+                shotgun.equiped = false;
             }
         }
         // Must run before the display calls below and before buy(), which reach GC for currency
@@ -157,44 +157,44 @@ public class GunStore : MonoBehaviour
     /// </summary>
     public void displayRifleGun(string name)
     {
-        foreach (Rifles MyRifles in MyRifles)
+        foreach (Rifles rifle in MyRifles)
         {
             isRifles = true;
             rifleContent.SetActive(true);
             shotgunContent.SetActive(false);
-            if (MyRifles.name == name)
+            if (rifle.name == name)
             {
-                CurrentGunName.text = MyRifles.name;
+                CurrentGunName.text = rifle.name;
                 // fillAmount is clamped by Unity to 0..1. So bullets and clip_size, being ints,
                 // show as either empty (0) or full (1 or more). The float fields need values
                 // already in 0..1 to show a partial bar.
-                aim.fillAmount = MyRifles.bullets;
-                distance.fillAmount = MyRifles.clip_size;
-                reloadTime.fillAmount = MyRifles.reload_speed;
-                damage.fillAmount = MyRifles.damage;
-                MyRifles.models.SetActive(true);
-                if (MyRifles.priceType == "cash")
+                aim.fillAmount = rifle.bullets;
+                distance.fillAmount = rifle.clip_size;
+                reloadTime.fillAmount = rifle.reload_speed;
+                damage.fillAmount = rifle.damage;
+                rifle.models.SetActive(true);
+                if (rifle.priceType == "cash")
                 {
                     priceIcon.sprite = cashIcon;
-                    CurrentGunPrice.text = MyRifles.price.ToString();
+                    CurrentGunPrice.text = rifle.price.ToString();
                 }
-                else if (MyRifles.priceType == "gold")
+                else if (rifle.priceType == "gold")
                 {
                     priceIcon.sprite = goldIcon;
-                    CurrentGunPrice.text = MyRifles.price.ToString();
+                    CurrentGunPrice.text = rifle.price.ToString();
                 }
                 // A status other than "unpurchased" or "purchased" leaves the button sprite and
                 // interactable state from the previously shown gun.
-                if (PlayerPrefs.GetString(MyRifles.name + "_status").Equals("unpurchased"))
+                if (PlayerPrefs.GetString(rifle.name + "_status").Equals("unpurchased"))
                 {
                     buyBtn.image.sprite = buySprite;
                     buyBtn.interactable = true;
                 }
-                else if (PlayerPrefs.GetString(MyRifles.name + "_status").Equals("purchased"))
+                else if (PlayerPrefs.GetString(rifle.name + "_status").Equals("purchased"))
                 {
                     // Owned but not the saved current rifle: offer Equip. If it is the current
                     // rifle, show Equipped and disable the button so it can't be re-equipped.
-                    if (!PlayerPrefs.GetString("current_rifle").Equals(MyRifles.name))
+                    if (!PlayerPrefs.GetString("current_rifle").Equals(rifle.name))
                     {
                         buyBtn.image.sprite = equipSprite;
                         buyBtn.interactable = true;
@@ -209,7 +209,7 @@ public class GunStore : MonoBehaviour
             }
             else
             {
-                MyRifles.models.SetActive(false);
+                rifle.models.SetActive(false);
             }
             // Written on every loop pass, including when no name matches, so "CurrentSeries"
             // always ends as "rifle" after this call.
@@ -223,37 +223,37 @@ public class GunStore : MonoBehaviour
     /// </summary>
     public void displayShotGun(string name)
     {
-        foreach (Shotguns MyShotgun in MyShotgun)
+        foreach (Shotguns shotgun in MyShotgun)
         {
             isRifles = false;
             rifleContent.SetActive(false);
             shotgunContent.SetActive(true);
-            if (MyShotgun.name == name)
+            if (shotgun.name == name)
             {
-                CurrentGunName.text = MyShotgun.name;
-                aim.fillAmount = MyShotgun.bullets;
-                distance.fillAmount = MyShotgun.clip_size;
-                reloadTime.fillAmount = MyShotgun.reload_speed;
-                damage.fillAmount = MyShotgun.damage;
-                MyShotgun.models.SetActive(true);
-                if (MyShotgun.priceType == "cash")
+                CurrentGunName.text = shotgun.name;
+                aim.fillAmount = shotgun.bullets;
+                distance.fillAmount = shotgun.clip_size;
+                reloadTime.fillAmount = shotgun.reload_speed;
+                damage.fillAmount = shotgun.damage;
+                shotgun.models.SetActive(true);
+                if (shotgun.priceType == "cash")
                 {
                     priceIcon.sprite = cashIcon;
-                    CurrentGunPrice.text = MyShotgun.price.ToString();
+                    CurrentGunPrice.text = shotgun.price.ToString();
                 }
-                else if (MyShotgun.priceType == "gold")
+                else if (shotgun.priceType == "gold")
                 {
                     priceIcon.sprite = goldIcon;
-                    CurrentGunPrice.text = MyShotgun.price.ToString();
+                    CurrentGunPrice.text = shotgun.price.ToString();
                 }
-                if (PlayerPrefs.GetString(MyShotgun.name + "_status").Equals("unpurchased"))
+                if (PlayerPrefs.GetString(shotgun.name + "_status").Equals("unpurchased"))
                 {
                     buyBtn.image.sprite = buySprite;
                     buyBtn.interactable = true;
                 }
-                else if (PlayerPrefs.GetString(MyShotgun.name + "_status").Equals("purchased"))
+                else if (PlayerPrefs.GetString(shotgun.name + "_status").Equals("purchased"))
                 {
-                    if (!PlayerPrefs.GetString("current_shotgun").Equals(MyShotgun.name))
+                    if (!PlayerPrefs.GetString("current_shotgun").Equals(shotgun.name))
                     {
                         buyBtn.image.sprite = equipSprite;
                         buyBtn.interactable = true;
@@ -267,7 +267,7 @@ public class GunStore : MonoBehaviour
             }
             else
             {
-                MyShotgun.models.SetActive(false);
+                shotgun.models.SetActive(false);
             }
             PlayerPrefs.SetString("CurrentSeries", "shotgun");
         }
@@ -282,19 +282,19 @@ public class GunStore : MonoBehaviour
     {
         if (isRifles)
         {
-            foreach (Rifles MyRifles in MyRifles)
+            foreach (Rifles rifle in MyRifles)
             {
-                if (MyRifles.name == CurrentGunName.text)
+                if (rifle.name == CurrentGunName.text)
                 {
-                    if (MyRifles.priceType == "cash")
+                    if (rifle.priceType == "cash")
                     {
-                        if (PlayerPrefs.GetString(MyRifles.name + "_status").Equals("unpurchased"))
+                        if (PlayerPrefs.GetString(rifle.name + "_status").Equals("unpurchased"))
                         {
                             // Currency is deducted inside GC.buyFromCash. Ownership is saved only
                             // when that call returns true, so a failed buy leaves the status
                             // "unpurchased".
-                            MyRifles.purchased = GC.buyFromCash(int.Parse(CurrentGunPrice.text));
-                            if (MyRifles.purchased)
+                            rifle.purchased = GC.buyFromCash(int.Parse(CurrentGunPrice.text));
+                            if (rifle.purchased)
                             {
                                 // After a purchase the gun is owned but not equipped. A second
                                 // press of the same button takes the "purchased" branch below and
@@ -302,7 +302,7 @@ public class GunStore : MonoBehaviour
                                 buyBtn.image.sprite = equipSprite;
 
 
-                                PlayerPrefs.SetString(MyRifles.name + "_status", "purchased");
+                                PlayerPrefs.SetString(rifle.name + "_status", "purchased");
                             }
                             else
                             {
@@ -316,27 +316,27 @@ public class GunStore : MonoBehaviour
                                 popup.gameObject.transform.SetParent(GC.gameObject.transform, false);
                             }
                         }
-                        else if (PlayerPrefs.GetString(MyRifles.name + "_status").Equals("purchased"))
+                        else if (PlayerPrefs.GetString(rifle.name + "_status").Equals("purchased"))
                         {
 
                             // Equipping only writes the pref. Other rifles need no update because
                             // only one name is stored per series.
-                            PlayerPrefs.SetString("current_rifle", MyRifles.name);
+                            PlayerPrefs.SetString("current_rifle", rifle.name);
                             buyBtn.image.sprite = equippedSprite;
                             buyBtn.interactable = false;
                         }
                     }
-                    else if (MyRifles.priceType == "gold")
+                    else if (rifle.priceType == "gold")
                     {
-                        if (PlayerPrefs.GetString(MyRifles.name + "_status").Equals("unpurchased"))
+                        if (PlayerPrefs.GetString(rifle.name + "_status").Equals("unpurchased"))
                         {
                             // Same flow as the cash branch, but deducts through GC.buyFromGold.
-                            MyRifles.purchased = GC.buyFromGold(int.Parse(CurrentGunPrice.text));
-                            if (MyRifles.purchased)
+                            rifle.purchased = GC.buyFromGold(int.Parse(CurrentGunPrice.text));
+                            if (rifle.purchased)
                             {
                                 buyBtn.image.sprite = equipSprite;
 
-                                PlayerPrefs.SetString(MyRifles.name + "_status", "purchased");
+                                PlayerPrefs.SetString(rifle.name + "_status", "purchased");
                             }
                             else
                             {
@@ -347,10 +347,10 @@ public class GunStore : MonoBehaviour
                                 popup.gameObject.transform.SetParent(GC.gameObject.transform, false);
                             }
                         }
-                        else if (PlayerPrefs.GetString(MyRifles.name + "_status").Equals("purchased"))
+                        else if (PlayerPrefs.GetString(rifle.name + "_status").Equals("purchased"))
                         {
 
-                            PlayerPrefs.SetString("current_rifle", MyRifles.name);
+                            PlayerPrefs.SetString("current_rifle", rifle.name);
                             buyBtn.image.sprite = equippedSprite;
                             buyBtn.interactable = false;
                         }
@@ -361,21 +361,21 @@ public class GunStore : MonoBehaviour
         else
         {
             // The assault branch mirrors the rifle branch, using the "current_shotgun" key.
-            foreach (Shotguns MyShotgun in MyShotgun)
+            foreach (Shotguns shotgun in MyShotgun)
             {
-                if (MyShotgun.name == CurrentGunName.text)
+                if (shotgun.name == CurrentGunName.text)
                 {
-                    if (MyShotgun.priceType == "cash")
+                    if (shotgun.priceType == "cash")
                     {
-                        if (PlayerPrefs.GetString(MyShotgun.name + "_status").Equals("unpurchased"))
+                        if (PlayerPrefs.GetString(shotgun.name + "_status").Equals("unpurchased"))
                         {
-                            MyShotgun.purchased = GC.buyFromCash(int.Parse(CurrentGunPrice.text));
-                            if (MyShotgun.purchased)
+                            shotgun.purchased = GC.buyFromCash(int.Parse(CurrentGunPrice.text));
+                            if (shotgun.purchased)
                             {
                                 buyBtn.image.sprite = equipSprite;
 
 
-                                PlayerPrefs.SetString(MyShotgun.name + "_status", "purchased");
+                                PlayerPrefs.SetString(shotgun.name + "_status", "purchased");
                             }
                             else
                             {
@@ -386,24 +386,24 @@ public class GunStore : MonoBehaviour
                                 popup.gameObject.transform.SetParent(GC.gameObject.transform, false);
                             }
                         }
-                        else if (PlayerPrefs.GetString(MyShotgun.name + "_status").Equals("purchased"))
+                        else if (PlayerPrefs.GetString(shotgun.name + "_status").Equals("purchased"))
                         {
 
-                            PlayerPrefs.SetString("current_shotgun", MyShotgun.name);
+                            PlayerPrefs.SetString("current_shotgun", shotgun.name);
                             buyBtn.image.sprite = equippedSprite;
                             buyBtn.interactable = false;
                         }
                     }
-                    else if (MyShotgun.priceType == "gold")
+                    else if (shotgun.priceType == "gold")
                     {
-                        if (PlayerPrefs.GetString(MyShotgun.name + "_status").Equals("unpurchased"))
+                        if (PlayerPrefs.GetString(shotgun.name + "_status").Equals("unpurchased"))
                         {
-                            MyShotgun.purchased = GC.buyFromGold(int.Parse(CurrentGunPrice.text));
-                            if (MyShotgun.purchased)
+                            shotgun.purchased = GC.buyFromGold(int.Parse(CurrentGunPrice.text));
+                            if (shotgun.purchased)
                             {
                                 buyBtn.image.sprite = equipSprite;
 
-                                PlayerPrefs.SetString(MyShotgun.name + "_status", "purchased");
+                                PlayerPrefs.SetString(shotgun.name + "_status", "purchased");
                             }
                             else
                             {
@@ -414,10 +414,10 @@ public class GunStore : MonoBehaviour
                                 popup.gameObject.transform.SetParent(GC.gameObject.transform, false);
                             }
                         }
-                        else if (PlayerPrefs.GetString(MyShotgun.name + "_status").Equals("purchased"))
+                        else if (PlayerPrefs.GetString(shotgun.name + "_status").Equals("purchased"))
                         {
 
-                            PlayerPrefs.SetString("current_shotgun", MyShotgun.name);
+                            PlayerPrefs.SetString("current_shotgun", shotgun.name);
                             buyBtn.image.sprite = equippedSprite;
                             buyBtn.interactable = false;
                         }
