@@ -188,8 +188,8 @@ public class GameController : MonoBehaviour
 
                 setHeaderUI("lvl", 1);
 
-                TextAsset goldButtonImage = Resources.Load("CustomData/PlayerLevels") as TextAsset;
-                readingXmlData(goldButtonImage.text);
+                TextAsset playerLevels = Resources.Load("CustomData/PlayerLevels") as TextAsset;
+                readingXmlData(playerLevels.text);
 
                 nextTargetXp = xpNeeded;
                 xpText.text = (currentXp).ToString() + "/" + (nextTargetXp).ToString();
@@ -246,8 +246,8 @@ public class GameController : MonoBehaviour
 
         setDefaultGamePrefs();
 
-        TextAsset goldButtonImage = Resources.Load("CustomData/PlayerLevels") as TextAsset;
-        readingXmlData(goldButtonImage.text);
+        TextAsset playerLevels = Resources.Load("CustomData/PlayerLevels") as TextAsset;
+        readingXmlData(playerLevels.text);
 
         // An empty name matches no task, so every task panel is hidden.
         OpenTask(string.Empty);
@@ -396,18 +396,18 @@ public class GameController : MonoBehaviour
 
     public void OpenMenu(string name)
     {
-        foreach (GameObject menues in Menues)
+        foreach (GameObject menu in Menues)
         {
-            if (menues.name == name)
+            if (menu.name == name)
             {
-                CanvasGroup active = menues.GetComponent<CanvasGroup>();
+                CanvasGroup active = menu.GetComponent<CanvasGroup>();
                 active.alpha = 1;
                 active.interactable = true;
                 active.blocksRaycasts = true;
             }
             else
             {
-                CanvasGroup active = menues.GetComponent<CanvasGroup>();
+                CanvasGroup active = menu.GetComponent<CanvasGroup>();
                 active.alpha = 0;
                 active.interactable = false;
                 active.blocksRaycasts = false;
@@ -442,11 +442,11 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void Back()
     {
-        foreach (GameObject menues in Menues)
+        foreach (GameObject menu in Menues)
         {
-            if (menues.GetComponent<CanvasGroup>().alpha == 1)
+            if (menu.GetComponent<CanvasGroup>().alpha == 1)
             {
-                if (menues.name == "MainMenu")
+                if (menu.name == "MainMenu")
                 {
                     //Exit
                     if (GameObject.Find("Exit") == null)
@@ -460,14 +460,14 @@ public class GameController : MonoBehaviour
                     }
                     break;
                 }
-                else if (menues.name == "LevelSelection")
+                else if (menu.name == "LevelSelection")
                 {
                     //MAIN MENU
                     OpenMenu("MainMenu");
                     AndroidGoogleAnalytics.instance.SendView("Home Screen");
                     break;
                 }
-                else if (menues.name == "Tasks")
+                else if (menu.name == "Tasks")
                 {
                     //MAIN MENU
                     FindObjectOfType<AllAds>().ShowInterstitialAd();
@@ -475,7 +475,7 @@ public class GameController : MonoBehaviour
                     AndroidGoogleAnalytics.instance.SendView("Home Screen");
                     break;
                 }
-                else if (menues.name == "GunStore")
+                else if (menu.name == "GunStore")
                 {
                     //LEVEL SELECTION
                     FindObjectOfType<AllAds>().ShowInterstitialAd();
@@ -483,14 +483,14 @@ public class GameController : MonoBehaviour
                     AndroidGoogleAnalytics.instance.SendView("Level Selection Screen");
                     break;
                 }
-                else if (menues.name == "GameStore")
+                else if (menu.name == "GameStore")
                 {
                     //MAIN MENU
                     OpenMenu("MainMenu");
                     AndroidGoogleAnalytics.instance.SendView("Home Screen");
                     break;
                 }
-                else if (menues.name == "Settings")
+                else if (menu.name == "Settings")
                 {
                     //MAIN MENU
                     FindObjectOfType<AllAds>().ShowInterstitialAd();

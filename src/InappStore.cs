@@ -126,10 +126,10 @@ public class InappStore : MonoBehaviour
     public void Start()
     {
         GC = GameObject.FindObjectOfType<GameController>();
-        // Resources.Load returns null if the asset is missing or not a TextAsset, and var.text
+        // Resources.Load returns null if the asset is missing or not a TextAsset, and inappData.text
         // then throws.
-        TextAsset var = Resources.Load("CustomData/Inapp") as TextAsset;
-        readingData(var.text);
+        TextAsset inappData = Resources.Load("CustomData/Inapp") as TextAsset;
+        readingData(inappData.text);
         // Opens on the tab whose GameObject is named exactly "CashPacks".
         showPack("CashPacks");
     }
@@ -193,38 +193,38 @@ public class InappStore : MonoBehaviour
 
         for (int i = 0; i < total_packs; ++i)
         {
-            XmlNode currentNode1 = node.ChildNodes.Item(i);
+            XmlNode sectionNode = node.ChildNodes.Item(i);
 
             // Sections are matched by element name, so order in the XML doesn't matter. A repeated
             // section replaces the earlier array. Child elements other than id, price and value
             // are ignored.
-            if (currentNode1.Name == "cash_packs")
+            if (sectionNode.Name == "cash_packs")
             {
-                total_cash_packs = currentNode1.ChildNodes.Count;
+                total_cash_packs = sectionNode.ChildNodes.Count;
                 cash = new cash_packs[total_cash_packs];
                 for (int j = 0; j < total_cash_packs; ++j)
                 {
-                    XmlNode currentNode2 = currentNode1.ChildNodes.Item(j);
-                    int _totalDescription = currentNode2.ChildNodes.Count;
+                    XmlNode packNode = sectionNode.ChildNodes.Item(j);
+                    int _totalDescription = packNode.ChildNodes.Count;
                     cash[j] = new cash_packs();
                     for (int k = 0; k < _totalDescription; ++k)
                     {
-                        XmlNode currentNode3 = currentNode2.ChildNodes.Item(k);
+                        XmlNode detailNode = packNode.ChildNodes.Item(k);
 
-                        if (currentNode3.Name == "id")
+                        if (detailNode.Name == "id")
                         {
-                            cash[j]._id = currentNode3.InnerText;
+                            cash[j]._id = detailNode.InnerText;
                         }
-                        else if (currentNode3.Name == "price")
+                        else if (detailNode.Name == "price")
                         {
-                            cash[j]._price = currentNode3.InnerText;
+                            cash[j]._price = detailNode.InnerText;
                             // Throws IndexOutOfRange when the XML has more packs than CashUI rows.
                             // With fewer packs, the extra rows keep their scene text.
                             CashUI[j].UI_price.text = "$" + cash[j]._price;
                         }
-                        else if (currentNode3.Name == "value")
+                        else if (detailNode.Name == "value")
                         {
-                            cash[j]._value = currentNode3.InnerText;
+                            cash[j]._value = detailNode.InnerText;
                             CashUI[j].UI_value.text = cash[j]._value;
                         }
                     }
@@ -232,31 +232,31 @@ public class InappStore : MonoBehaviour
             }
 
             //reading XML for Gold Packs
-            if (currentNode1.Name == "gold_packs")
+            if (sectionNode.Name == "gold_packs")
             {
-                total_gold_packs = currentNode1.ChildNodes.Count;
+                total_gold_packs = sectionNode.ChildNodes.Count;
                 gold = new gold_packs[total_gold_packs];
                 for (int j = 0; j < total_gold_packs; ++j)
                 {
-                    XmlNode currentNode2 = currentNode1.ChildNodes.Item(j);
-                    int _totalDescription = currentNode2.ChildNodes.Count;
+                    XmlNode packNode = sectionNode.ChildNodes.Item(j);
+                    int _totalDescription = packNode.ChildNodes.Count;
                     gold[j] = new gold_packs();
                     for (int k = 0; k < _totalDescription; ++k)
                     {
-                        XmlNode currentNode3 = currentNode2.ChildNodes.Item(k);
+                        XmlNode detailNode = packNode.ChildNodes.Item(k);
 
-                        if (currentNode3.Name == "id")
+                        if (detailNode.Name == "id")
                         {
-                            gold[j]._id = currentNode3.InnerText;
+                            gold[j]._id = detailNode.InnerText;
                         }
-                        else if (currentNode3.Name == "price")
+                        else if (detailNode.Name == "price")
                         {
-                            gold[j]._price = currentNode3.InnerText;
+                            gold[j]._price = detailNode.InnerText;
                             GoldUI[j].UI_price.text = "$" + gold[j]._price;
                         }
-                        else if (currentNode3.Name == "value")
+                        else if (detailNode.Name == "value")
                         {
-                            gold[j]._value = currentNode3.InnerText;
+                            gold[j]._value = detailNode.InnerText;
                             GoldUI[j].UI_value.text = gold[j]._value;
                         }
                     }
@@ -264,31 +264,31 @@ public class InappStore : MonoBehaviour
             }
 
             //reading XML for Offer Packs
-            if (currentNode1.Name == "offer_packs")
+            if (sectionNode.Name == "offer_packs")
             {
-                total_offer_packs = currentNode1.ChildNodes.Count;
+                total_offer_packs = sectionNode.ChildNodes.Count;
                 offer = new offer_packs[total_offer_packs];
                 for (int j = 0; j < total_offer_packs; ++j)
                 {
-                    XmlNode currentNode2 = currentNode1.ChildNodes.Item(j);
-                    int _totalDescription = currentNode2.ChildNodes.Count;
+                    XmlNode packNode = sectionNode.ChildNodes.Item(j);
+                    int _totalDescription = packNode.ChildNodes.Count;
                     offer[j] = new offer_packs();
                     for (int k = 0; k < _totalDescription; ++k)
                     {
-                        XmlNode currentNode3 = currentNode2.ChildNodes.Item(k);
+                        XmlNode detailNode = packNode.ChildNodes.Item(k);
 
-                        if (currentNode3.Name == "id")
+                        if (detailNode.Name == "id")
                         {
-                            offer[j]._id = currentNode3.InnerText;
+                            offer[j]._id = detailNode.InnerText;
                         }
-                        else if (currentNode3.Name == "price")
+                        else if (detailNode.Name == "price")
                         {
-                            offer[j]._price = currentNode3.InnerText;
+                            offer[j]._price = detailNode.InnerText;
                             OfferUI[j].UI_price.text = "$" + offer[j]._price;
                         }
-                        else if (currentNode3.Name == "value")
+                        else if (detailNode.Name == "value")
                         {
-                            offer[j]._value = currentNode3.InnerText;
+                            offer[j]._value = detailNode.InnerText;
                             OfferUI[j].UI_value.text = offer[j]._value;
                         }
                     }
@@ -296,31 +296,31 @@ public class InappStore : MonoBehaviour
             }
 
             //reading XML for Featured Packs
-            if (currentNode1.Name == "featured_packs")
+            if (sectionNode.Name == "featured_packs")
             {
-                total_featured_packs = currentNode1.ChildNodes.Count;
+                total_featured_packs = sectionNode.ChildNodes.Count;
                 featured = new featured_packs[total_featured_packs];
                 for (int j = 0; j < total_featured_packs; ++j)
                 {
-                    XmlNode currentNode2 = currentNode1.ChildNodes.Item(j);
-                    int _totalDescription = currentNode2.ChildNodes.Count;
+                    XmlNode packNode = sectionNode.ChildNodes.Item(j);
+                    int _totalDescription = packNode.ChildNodes.Count;
                     featured[j] = new featured_packs();
                     for (int k = 0; k < _totalDescription; ++k)
                     {
-                        XmlNode currentNode3 = currentNode2.ChildNodes.Item(k);
+                        XmlNode detailNode = packNode.ChildNodes.Item(k);
 
-                        if (currentNode3.Name == "id")
+                        if (detailNode.Name == "id")
                         {
-                            featured[j]._id = currentNode3.InnerText;
+                            featured[j]._id = detailNode.InnerText;
                         }
-                        else if (currentNode3.Name == "price")
+                        else if (detailNode.Name == "price")
                         {
-                            featured[j]._price = currentNode3.InnerText;
+                            featured[j]._price = detailNode.InnerText;
                             FeaturedUI[j].UI_price.text = "$" + featured[j]._price;
                         }
-                        else if (currentNode3.Name == "value")
+                        else if (detailNode.Name == "value")
                         {
-                            featured[j]._value = currentNode3.InnerText;
+                            featured[j]._value = detailNode.InnerText;
                             FeaturedUI[j].UI_value.text = featured[j]._value;
                         }
                     }

@@ -6,8 +6,8 @@ using UnityEngine.UI;
 public class Loading : MonoBehaviour {
 
 	public Image bar;
-	AsyncOperation a;
-	bool isAdd = false;
+	AsyncOperation operation;
+	bool isAdShown = false;
 	// Use this for initialization
 	void Start () {
 	
@@ -18,22 +18,22 @@ public class Loading : MonoBehaviour {
 	/// check.
 	/// </summary>
 	public void levelName(string level) {
-		a = Application.LoadLevelAsync (level);
+		operation = Application.LoadLevelAsync (level);
 
 	}
 
 	// Update is called once per frame
 	void Update () {
 
-		bar.fillAmount = a.progress;
-		// Interstitial is shown once, when loading passes halfway; isAdd stops a repeat on later
+		bar.fillAmount = operation.progress;
+		// Interstitial is shown once, when loading passes halfway; isAdShown stops a repeat on later
 		// frames.
-		if (a.progress > 0.5f && !isAdd) {
-			isAdd = true;
+		if (operation.progress > 0.5f && !isAdShown) {
+			isAdShown = true;
 			AllAds allAds = FindObjectOfType <AllAds> ();
 			allAds.ShowInterstitialAd ();
 		}
-		if (a.isDone) {
+		if (operation.isDone) {
 			Destroy (this.gameObject);
 		}
 	}
