@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 13 to 16: camera look, the pause menu, bullet hits and the loading screen.</summary>
+/// <summary>Camera look, the pause menu, bullet hits and the loading screen.</summary>
 public class GameplayTests
 {
     static string Rotation(string screen) { return Regex.Match(screen, @"Camera: rotation \(.*\)").Value; }

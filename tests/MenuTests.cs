@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 to 4: the header, the menus, the header updates and the energy purchase.</summary>
+/// <summary>The header, the menus, the header updates and the energy purchase.</summary>
 public class MenuTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 10 to 12: the results screen, profile and leaderboard, notifications.</summary>
+/// <summary>The results screen, profile and leaderboard, notifications.</summary>
 public class ServiceTests
 {
     static readonly object[] Won = { "GameStatus", "GameUp", "CashReward", 300, "GoldReward", 10, "LevelBonus", 50, "XpReward", 150,

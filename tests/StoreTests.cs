@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 5 to 9: the gun store, the in-app store and purchases, level selection and level details.</summary>
+/// <summary>The gun store, the in-app store and purchases, level selection and level details.</summary>
 public class StoreTests
 {
     [Fact]
